@@ -163,8 +163,9 @@ internal sealed class WindowCapture
                 // deleted.
                 IntPtr stockBitmap = Win32API.SelectObject(memdc, bitmap);
 
-                // SRCCOPY | CAPTUREBLT
-                Win32API.BitBlt(memdc, 0, 0, windowWidth, windowHeight, hdc, winRect.Left, winRect.Top,
+                // SRCCOPY | CAPTUREBLT; the source point is relative to the window DC, so the copy
+                // starts at the window's top-left corner.
+                Win32API.BitBlt(memdc, 0, 0, windowWidth, windowHeight, hdc, 0, 0,
                     0x40CC0020);
 
                 // The bitmap must be deselected first, because a bitmap still selected into a DC

@@ -1,0 +1,9 @@
+namespace TalvoLin
+{
+	public enum PortMappingStatus
+	{
+		Unmapped,
+		Trying,
+		Mapped
+	}
+}
