@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 
 // The tests run in a network namespace of their own, where this host's only address is loopback.
@@ -52,4 +53,18 @@ public class ConnectionListenerTests
 		}
 	}
 
+	[Fact]
+	public void StopRefusesLaterClientsAndNoLongerRearmsTheAccept()
+	{
+		int port = FreePort();
+		ConnectionListener listener = StartListener(port);
+		listener.Stop();
+		Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", port));
+
+		// Closing a listener completes its pending accept with that listener as the state. The test
+		// host swallows what a thread-pool thread throws, so the completion is made here.
+		Socket closed = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+		closed.Close();
+		listener.OnAccept(new TaskCompletionSource<object>(closed).Task);
+	}
 }

@@ -218,8 +218,10 @@ internal sealed class ConnectionListener
 		}
 		finally
 		{
-			// Set up the callback to be notified when somebody requests another connection.
-			listener.BeginAccept(new AsyncCallback(OnAccept), listener);
+			// Set up the callback to be notified when somebody requests another connection, unless
+			// Stop has closed the listener.
+			if (!GetIsStopping())
+				listener.BeginAccept(new AsyncCallback(OnAccept), listener);
 		}
 	}
 
@@ -229,6 +231,7 @@ internal sealed class ConnectionListener
 	public void Stop()
 	{
 		// closing the listening socket should release the socket, however just to be sure; make sure ist closed
+		SetIsStopping(true);
 		try
 		{
 			if (GetListenSocket() != null)
@@ -248,9 +251,15 @@ internal sealed class ConnectionListener
 				{
 					try
 					{
-						// Shutdown on a listening socket usually throws; the inner catch skips it,
-						// so Close never runs for that listener.
-						socket.Shutdown(SocketShutdown.Both);
+						// Shutdown on a listening socket usually throws; that is ignored so Close
+						// still runs for that listener.
+						try
+						{
+							socket.Shutdown(SocketShutdown.Both);
+						}
+						catch
+						{
+						}
 						socket.Close();
 					}
 					catch
