@@ -13,4 +13,4 @@ if [ -n "$missing" ]; then
 	DEBIAN_FRONTEND=noninteractive apt-get install -y $missing
 fi
 dotnet build tests/Tests.csproj
-HOME=$(mktemp -d) unshare -n sh -c 'ip link set lo up && xvfb-run -a -s "-screen 0 1024x768x24" dotnet test --no-build tests/Tests.csproj'
+HOME=$(mktemp -d) unshare -n sh -c 'ip link set lo up && xvfb-run -a -s "-screen 0 1024x768x24 -noreset" dotnet test --no-build tests/Tests.csproj'
