@@ -49,6 +49,7 @@ public class ClientSessionHostTests
 			{
 				if (!program.HasExited)
 					program.Kill();
+				Directory.Delete(home, true);
 			}
 		}
 	}
