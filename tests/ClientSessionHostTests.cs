@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
-using System.Threading;
 using Xunit;
 
 public class ClientSessionHostTests
@@ -19,12 +18,14 @@ public class ClientSessionHostTests
 		File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"Port\" type=\"int\">" + port
 			+ "</value><value name=\"EnableDiscovery\" type=\"int\">1</value></values>");
 
-		// script gives the program a terminal, where Ctrl-C reaches it as it does a user's.
+		// script gives the program a terminal (of a kind that Mono's console knows, whatever runs the
+		// tests), where Ctrl-C reaches it as it does a user's.
 		ProcessStartInfo start = new ProcessStartInfo("script", "-qefc \"mono '" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteHelper.exe") + "'\" /dev/null");
 		start.UseShellExecute = false;
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
 		start.EnvironmentVariables["HOME"] = home;
+		start.EnvironmentVariables["TERM"] = "xterm";
 		BlockingCollection<string> output = new BlockingCollection<string>();
 		using (Process program = Process.Start(start))
 		{
@@ -36,9 +37,6 @@ public class ClientSessionHostTests
 				WaitFor(output, "Published \"");
 				using (TcpClient client = new TcpClient("127.0.0.1", port))
 					WaitFor(output, "Client connected from " + client.Client.LocalEndPoint);
-				// Mono's console asks the terminal for the cursor position when it starts to handle
-				// Ctrl-C, and waits a second for the answer that script never gives.
-				Thread.Sleep(1500);
 				program.StandardInput.Write("\x03");
 				program.StandardInput.Flush();
 				WaitFor(output, "Withdrawn \"");

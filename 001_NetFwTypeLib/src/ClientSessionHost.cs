@@ -20,6 +20,12 @@ internal static class ClientSessionHost
 	{
 		Settings settings = Settings.GetInstance();
 		int port = settings.GetPort();
+		ManualResetEvent stopRequested = new ManualResetEvent(false);
+		Console.CancelKeyPress += delegate(object sender, ConsoleCancelEventArgs e)
+		{
+			e.Cancel = true;
+			stopRequested.Set();
+		};
 
 		ConnectionListener listener = new ConnectionListener();
 		listener.AddConnectedHandler(delegate(ClientConnection client)
@@ -40,13 +46,6 @@ internal static class ClientSessionHost
 			advertiser = new ServiceAdvertiser(port, settings.GetUuid(), GetMacAddress());
 			advertiser.Publish();
 		}
-
-		ManualResetEvent stopRequested = new ManualResetEvent(false);
-		Console.CancelKeyPress += delegate(object sender, ConsoleCancelEventArgs e)
-		{
-			e.Cancel = true;
-			stopRequested.Set();
-		};
 		stopRequested.WaitOne();
 
 		if (advertiser != null)
