@@ -19,8 +19,9 @@ public class ClientSessionHostTests
 			+ "</value><value name=\"EnableDiscovery\" type=\"int\">1</value></values>");
 
 		// script gives the program a terminal (of a kind that Mono's console knows, whatever runs the
-		// tests), where Ctrl-C reaches it as it does a user's.
-		ProcessStartInfo start = new ProcessStartInfo("script", "-qefc \"mono '" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteHelper.exe") + "'\" /dev/null");
+		// tests), where Ctrl-C reaches it as it does a user's; exec leaves no shell between them that
+		// Ctrl-C would end.
+		ProcessStartInfo start = new ProcessStartInfo("script", "-qefc \"exec mono '" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteHelper.exe") + "'\" /dev/null");
 		start.UseShellExecute = false;
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
