@@ -48,13 +48,15 @@ internal sealed class WindowCapture
                         // FromHbitmap copies the pixels, so the GDI bitmap can be deleted right
                         // after.
                         returner = System.Drawing.Image.FromHbitmap(bitmap);
-						// The handle is not reset, so the finally block deletes it again.
+						// Each handle is reset once freed, so the finally block does not free it again.
 						Win32API.DeleteObject(bitmap);
+						bitmap = IntPtr.Zero;
 					}
-					Win32API.DeleteObject(memdc);
+					Win32API.DeleteDC(memdc);
+					memdc = IntPtr.Zero;
 				}
-				// The handle is not reset, so the finally block releases it a second time.
 				Win32API.ReleaseDC(handle, hdc);
+				hdc = IntPtr.Zero;
 			}
 		}
 		finally
@@ -63,7 +65,7 @@ internal sealed class WindowCapture
 			if (bitmap != IntPtr.Zero)
 				Win32API.DeleteObject(bitmap);
 			if (memdc != IntPtr.Zero)
-				Win32API.DeleteObject(memdc);
+				Win32API.DeleteDC(memdc);
 			if (hdc != IntPtr.Zero)
 				Win32API.ReleaseDC(handle, hdc);
 		}
@@ -102,13 +104,16 @@ internal sealed class WindowCapture
                         // WM_PRINT with PRF_NONCLIENT | PRF_CLIENT | PRF_ERASEBKGND | PRF_CHILDREN | PRF_OWNED
                         NativeMethods.SendMessage(handle, 0x0317, memdc.ToInt32(), 0x3E);
                         returner = System.Drawing.Image.FromHbitmap(bitmap);
-                        // The handle is not reset, so the finally block deletes this bitmap a
-                        // second time.
+                        // Each handle is reset once freed, so the finally block does not free it
+                        // again.
                         Win32API.DeleteObject(bitmap);
+                        bitmap = IntPtr.Zero;
                     }
-                    Win32API.DeleteObject(memdc);
+                    Win32API.DeleteDC(memdc);
+                    memdc = IntPtr.Zero;
                 }
                 Win32API.ReleaseDC(handle, hdc);
+                hdc = IntPtr.Zero;
             }
         }
         finally
@@ -117,7 +122,7 @@ internal sealed class WindowCapture
             if (bitmap != IntPtr.Zero)
                 Win32API.DeleteObject(bitmap);
             if (memdc != IntPtr.Zero)
-                Win32API.DeleteObject(memdc);
+                Win32API.DeleteDC(memdc);
             if (hdc != IntPtr.Zero)
                 Win32API.ReleaseDC(handle, hdc);
         }
