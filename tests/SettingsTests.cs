@@ -9,14 +9,18 @@ public class SettingsTests
 {
 	/// <summary>
 	/// A Settings made as at the program's first use, with no current key and, when oldUuid is
-	/// given, an id left by the older version.
+	/// given, the older version's key, holding oldUuid as its id unless that is empty.
 	/// </summary>
 	private static Settings NewSettings(string oldUuid)
 	{
 		Settings.GetInstance();
 		Registry.CurrentUser.DeleteSubKeyTree("Software\\Remote HD", false);
 		if (oldUuid != null)
-			Registry.CurrentUser.CreateSubKey("Software\\RemoteJr\\RemoteHelper").SetValue("uuid", oldUuid);
+		{
+			RegistryKey old = Registry.CurrentUser.CreateSubKey("Software\\RemoteJr\\RemoteHelper");
+			if (oldUuid != "")
+				old.SetValue("uuid", oldUuid);
+		}
 		return (Settings)Activator.CreateInstance(typeof(Settings), true);
 	}
 
@@ -46,6 +50,11 @@ public class SettingsTests
 	{
 		Settings settings = NewSettings("old-id");
 		Assert.Equal("old-id", settings.GetUuid());
+		Assert.Null(Registry.CurrentUser.OpenSubKey("Software\\RemoteJr"));
+
+		// An older key without an id gives a fresh one.
+		Guid uuid;
+		Assert.True(Guid.TryParse(NewSettings("").GetUuid(), out uuid));
 		Assert.Null(Registry.CurrentUser.OpenSubKey("Software\\RemoteJr"));
 	}
 }

@@ -79,9 +79,10 @@ internal sealed class Settings {
 
             if (OldRegistryKey != null) {
                 // The old id is read under the lowercase name "uuid" and written as "UUID". If the
-                // old key has no such value, GetValue returns null and SetValue throws on the
-                // null.
-                registryKey.SetValue("UUID", OldRegistryKey.GetValue("uuid"));
+                // old key has no such value, an empty id is written, which the constructor replaces
+                // with a fresh GUID.
+                registryKey.SetValue("UUID", OldRegistryKey.GetValue("uuid", ""));
+                OldRegistryKey.Close();
                 // Delete the previous sub tree
                 try {
                     // The old per-user tree is removed only after the id is copied; a failure to
@@ -95,10 +96,12 @@ internal sealed class Settings {
                 RegistryKey OldRegistryKeyLM = Registry.LocalMachine.OpenSubKey("Software\\RemoteJr\\RemoteHelper");
 
                 if (OldRegistryKeyLM != null) {
-                    registryKey.SetValue("UUID", OldRegistryKeyLM.GetValue("uuid"));
+                    registryKey.SetValue("UUID", OldRegistryKeyLM.GetValue("uuid", ""));
+                    OldRegistryKeyLM.Close();
                 }
             }
         }
+        registryKey.Close();
     }
 
 
