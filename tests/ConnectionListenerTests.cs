@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -66,5 +67,28 @@ public class ConnectionListenerTests
 		Socket closed = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 		closed.Close();
 		listener.OnAccept(new TaskCompletionSource<object>(closed).Task);
+	}
+
+	[Fact]
+	public void FailedStartLeavesNoSocketOpen()
+	{
+		int port = FreePort();
+		TcpListener taken = new TcpListener(IPAddress.Loopback, port);
+		taken.Start();
+		try
+		{
+			Exception ex;
+			// Sockets that earlier tests left to the finalizer are closed before counting.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			int open = Directory.GetFileSystemEntries("/proc/self/fd").Length;
+			Assert.False(new ConnectionListener().Start((ushort)port, out ex));
+			Assert.IsType<SocketException>(ex);
+			Assert.Equal(open, Directory.GetFileSystemEntries("/proc/self/fd").Length);
+		}
+		finally
+		{
+			taken.Stop();
+		}
 	}
 }

@@ -152,6 +152,8 @@ internal sealed class ConnectionListener
 
 				// Create a TCP/IP socket.
 				Socket listener = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+				// Kept so Stop can shut down every listener, also one that fails to bind.
+				GetListeners().Add(listener);
 
 				// Close returns at once and drops unsent data instead of waiting.
 				LingerOption opt = new LingerOption(false, 0);	// no blocking when closing connection; a few retries might be terminated before still beeing sent
@@ -173,16 +175,14 @@ internal sealed class ConnectionListener
 				// Set up the callback to be notified when somebody requests
 				// a new connection.
 				listener.BeginAccept(new AsyncCallback(OnAccept), listener);
-				// Kept so Stop can shut down every listener; a failure on a later address returns
-				// false with the earlier listeners still open.
-				GetListeners().Add(listener);
 			}
 			return true;
 		}
 		catch (Exception e)
 		{
 			ex = e;
-			// unable to bind.
+			// unable to bind; the listeners made so far are closed.
+			Stop();
 			return false;
 		}
 	}
@@ -199,14 +199,18 @@ internal sealed class ConnectionListener
 			// Get the connection.
 			Socket handler = listener.EndAccept(result);
 
-			// Handle the connection.
-			if (GetListenSocket() != null)
+			// Handle the connection; listeners accept on separate pool threads, so one replaces the
+			// client at a time.
+			lock (this)
 			{
-				GetListenSocket().Close();
-				GetListenSocket().Dispose();
-				SetListenSocket(null);
+				if (GetListenSocket() != null)
+				{
+					GetListenSocket().Close();
+					GetListenSocket().Dispose();
+					SetListenSocket(null);
+				}
+				SetListenSocket(handler);
 			}
-			SetListenSocket(handler);
 
 			// Throws when no handler is registered; the catch below swallows that and the accepted
 			// client is not announced.
