@@ -27,9 +27,9 @@ internal sealed class ConnectionListener
 		return this.listeners;
 	}
 
-	protected void SetListeners(List<Socket> va)
+	protected void SetListeners(List<Socket> value)
 	{
-		this.listeners = va;
+		this.listeners = value;
 	}
 
 
@@ -40,9 +40,9 @@ internal sealed class ConnectionListener
 		return this.port;
 	}
 
-	internal void SetPort(int va)
+	internal void SetPort(int value)
 	{
-		this.port = va;
+		this.port = value;
 	}
 
 
@@ -79,16 +79,16 @@ internal sealed class ConnectionListener
 	}
 
 
-	private Socket listenSocket;
+	private Socket clientSocket;
 
-	protected Socket GetListenSocket()
+	protected Socket GetClientSocket()
 	{
-		return this.listenSocket;
+		return this.clientSocket;
 	}
 
-	protected void SetListenSocket(Socket va)
+	protected void SetClientSocket(Socket value)
 	{
-		this.listenSocket = va;
+		this.clientSocket = value;
 	}
 
 
@@ -99,9 +99,9 @@ internal sealed class ConnectionListener
 		return this.isRunning;
 	}
 
-	public void SetIsRunning(bool va)
+	public void SetIsRunning(bool value)
 	{
-		this.isRunning = va;
+		this.isRunning = value;
 	}
 
 
@@ -112,9 +112,9 @@ internal sealed class ConnectionListener
 		return this.isStopping;
 	}
 
-	public void SetIsStopping(bool va)
+	public void SetIsStopping(bool value)
 	{
-		this.isStopping = va;
+		this.isStopping = value;
 	}
 
 
@@ -197,24 +197,24 @@ internal sealed class ConnectionListener
 		try
 		{
 			// Get the connection.
-			Socket handler = listener.EndAccept(result);
+			Socket client = listener.EndAccept(result);
 
 			// Handle the connection; listeners accept on separate pool threads, so one replaces the
 			// client at a time.
 			lock (this)
 			{
-				if (GetListenSocket() != null)
+				if (GetClientSocket() != null)
 				{
-					GetListenSocket().Close();
-					GetListenSocket().Dispose();
-					SetListenSocket(null);
+					GetClientSocket().Close();
+					GetClientSocket().Dispose();
+					SetClientSocket(null);
 				}
-				SetListenSocket(handler);
+				SetClientSocket(client);
 			}
 
 			// Throws when no handler is registered; the catch below swallows that and the accepted
 			// client is not announced.
-			connectedHandler(new ClientConnection(listener, handler));
+			connectedHandler(new ClientConnection(listener, client));
 		}
 		catch
 		{
@@ -234,15 +234,15 @@ internal sealed class ConnectionListener
 	/// </summary>
 	public void Stop()
 	{
-		// closing the listening socket should release the socket, however just to be sure; make sure ist closed
+		// closing the listeners should release the client socket, however just to be sure; make sure it is closed
 		SetIsStopping(true);
 		try
 		{
-			if (GetListenSocket() != null)
+			if (GetClientSocket() != null)
 			{
 				try
 				{
-					GetListenSocket().Close();
+					GetClientSocket().Close();
 				}
 				catch
 				{

@@ -5,16 +5,16 @@ using RemoteHelper.Data;
 
 internal sealed class GesturePacket
 {
-    public GesturePacket(byte[] iv)
+    public GesturePacket(byte[] bytes)
     {
         // Packets shorter than 12 bytes leave every field at its default.
-        if (iv.Length < 12) return;
+        if (bytes.Length < 12) return;
 
         // Byte 0 is the gesture type; bytes 1-3 are skipped; X and Y are floats at offsets 4 and 8
         // in machine byte order.
-        SetGestureType((GestureType)iv[0]);
-        SetX(BitConverter.ToSingle(iv, 4));
-        SetY(BitConverter.ToSingle(iv, 8));
+        SetGestureType((GestureType)bytes[0]);
+        SetX(BitConverter.ToSingle(bytes, 4));
+        SetY(BitConverter.ToSingle(bytes, 8));
     }
 
 
@@ -25,9 +25,9 @@ internal sealed class GesturePacket
         return this.gestureType;
     }
 
-    internal void SetGestureType(GestureType va)
+    internal void SetGestureType(GestureType value)
     {
-        this.gestureType = va;
+        this.gestureType = value;
     }
 
 
@@ -38,9 +38,9 @@ internal sealed class GesturePacket
         return this.x;
     }
 
-    internal void SetX(float va)
+    internal void SetX(float value)
     {
-        this.x = va;
+        this.x = value;
     }
 
 
@@ -51,9 +51,9 @@ internal sealed class GesturePacket
         return this.y;
     }
 
-    internal void SetY(float va)
+    internal void SetY(float value)
     {
-        this.y = va;
+        this.y = value;
     }
 
 
