@@ -17,16 +17,13 @@ internal sealed class Settings {
         defaultValues["EventGhostPort"] = 1024;
         defaultValues["EventGhostPassword"] = "";
         defaultValues["EnableEventGhostCheck"] = false;
-        defaultValues["RemoteQuality"] = (int) 3;
+        defaultValues["RemoteQuality"] = 3;
         defaultValues["Password"] = "";
         defaultValues["HideConnectNotifications"] = false;
         
         defaultValues["PushLock"] = false;
         defaultValues["PushPowerOff"] = false;
         defaultValues["PushPowerOn"] = true;
-        defaultValues["PushRestart"] = false;
-        // Assigning the same key again only overwrites the entry; the dictionary indexer never
-        // throws on a duplicate key.
         defaultValues["PushRestart"] = false;
         defaultValues["PushSleep"] = false;
         defaultValues["PushUnlock"] = true;
@@ -70,8 +67,7 @@ internal sealed class Settings {
     private static void MigrateSettings() {
         // Runs only when the current subkey is absent, so an id is carried over at most once per
         // user; after that the existing key is never overwritten.
-        RegistryKey registryKey = null;
-        registryKey = Registry.CurrentUser.OpenSubKey("Software\\Remote HD\\RemoteHelper");
+        RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Remote HD\\RemoteHelper");
 
         if (registryKey == null) {
             registryKey = Registry.CurrentUser.CreateSubKey("Software\\Remote HD\\RemoteHelper", RegistryKeyPermissionCheck.ReadWriteSubTree);
@@ -140,25 +136,19 @@ internal sealed class Settings {
 
         if (registryKey.GetValue(key, null) != null) {
             if (defaultValue != null) {
-                Type type = defaultValue.GetType();
-
-                if (type == typeof(bool)) {
+                if (defaultValue.GetType() == typeof(bool)) {
                     // The cast assumes the stored value is a DWORD; a string written by hand under
                     // a bool name would throw InvalidCastException. Any DWORD other than 1 reads
                     // as false.
-                    int temp = (int) registryKey.GetValue(key, defaultValue);
-                    return temp == 1 ? true : false;
+                    return (int) registryKey.GetValue(key, defaultValue) == 1;
                 } else {
-                    object temp = registryKey.GetValue(key, defaultValue);
-                    return temp;
+                    return registryKey.GetValue(key, defaultValue);
                 }
             } else {
-                object temp = registryKey.GetValue(key, defaultValue);
-                return temp;
+                return registryKey.GetValue(key, defaultValue);
             }
         } else {
-            object temp = registryKey.GetValue(key, defaultValue);
-            return temp;
+            return registryKey.GetValue(key, defaultValue);
         }
     }
 
